@@ -1,0 +1,8 @@
+/// <summary>
+/// Movement state of a character.
+/// </summary>
+public enum ActionState
+{
+	Idle,
+	Move
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of objects the server can create.
+/// </summary>
+public enum ServerObjectType
+{
+	None,
+	Actor
+}

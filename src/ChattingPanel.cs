@@ -32,9 +32,8 @@ public class ChattingPanel : MonoBehaviour, IUpdateUI {
 
     public void UpdateUI(GameController.UIContentData content) {
         // 채팅로그 갱신
+        text.Length = 0;
         for (int i = 0; i < content.ChattingLogs.Count; ++i) {
-            // The builder is never cleared, so each update adds the whole log to the text already
-            // shown.
             text.Append(string.Format("{0} : {1}", content.ChattingLogs[i].sender, content.ChattingLogs[i].message));
 
             // A newline goes between entries only, not after the last one.

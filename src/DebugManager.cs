@@ -54,6 +54,9 @@ public class DebugManager : MonoBehaviour {
     }
 
     private void DrawLineAll() {
+        foreach (var pair in pairs) {
+            Gizmos.DrawLine(pair.From.position, pair.To.position);
+        }
     }
 
     private void OnDrawGizmos() {

@@ -23,8 +23,8 @@ public class GameActor : ServerObject {
 
     public void Stun(float time) {
         StunTime = time;
-        // A second stun starts another coroutine. The first one to finish clears IsStun, even if a
-        // later stun is still running.
+        // A new stun replaces the one running, so it lasts its own full time.
+        StopAllCoroutines();
         StartCoroutine(StunCoroutine());
     }
     

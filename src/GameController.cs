@@ -233,6 +233,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void ErrorLog(string message)
     {
+        Debug.LogError(message);
     }
 
     /// <summary>
@@ -422,7 +423,7 @@ public class GameController : MonoBehaviour
                 (destroyObj as GameActor).Die();
                 break;
             default:
-                Destroy(destroyObj);
+                Destroy(destroyObj.gameObject);
                 break;
         }
 
@@ -511,6 +512,8 @@ public class GameController : MonoBehaviour
         float time = float.Parse(data.Get("time"));
 
         (serverObjects[targetID] as GameActor).Stun(time);
+
+        UpdatePanels(); //화면갱신
     }
 
     /// <summary>
@@ -618,7 +621,7 @@ public class GameController : MonoBehaviour
         }
 
         //아이템 목록
-        itemList.Clear();
+        this.itemList.Clear();
         PacketMap.MapData itemList = data.GetMap("itemList");
         for (int i = 0; i < itemListCount; i++)
         {

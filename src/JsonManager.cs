@@ -483,7 +483,8 @@ public class JsonManager
                 var childData = data.GetMap(item);
                 WriteMapData(childData, jsonBuilder);
                 jsonBuilder.Append("}]");
-                return false;
+                count++;
+                continue;
             }
             jsonBuilder.Append("\"" + item + "\":\"" + data.Get(item) + "\"");
 

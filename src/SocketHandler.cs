@@ -43,7 +43,8 @@ public class SocketHandler : MonoBehaviour
         // Keeps the loop running while unfocused so queued packets still drain.
         Application.runInBackground = true;
 
-        webSocket = new WebSocket("ws://203.0.113.10:9090/simpleRPG/websocket/echo.do");
+        // GAME_SERVER_URL points the client at another server; the address below is the default.
+        webSocket = new WebSocket(Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "ws://203.0.113.10:9090/simpleRPG/websocket/echo.do");
         webSocket.OnMessage += delegate(object sender, MessageEventArgs e)
         {
             // Runs on the socket's thread; only enqueue here and leave Unity calls to Update.

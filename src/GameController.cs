@@ -712,6 +712,7 @@ public class GameController : MonoBehaviour
         if (IsPlayer(serverObjects[id]))
         {
             playerData.Character = serverObjects[id] as GameActor;
+            UpdatePanels(); //화면갱신
         }
 
         //객체 사이즈 설정

@@ -28,6 +28,7 @@ public class ConnectTests
     {
         using (var client = new Client("Field"))
         {
+            client.Sent();
             client.Server.Send("{\"id\":\"CreateObject\",\"datas\":[{\"id\":\"0\",\"type\":\"None\",\"tag\":\"\",\"name\":\"Stone\",\"x\":\"2\",\"y\":\"3\",\"width\":\"1\",\"height\":\"1\"}]}");
 
             for (int i = 0; i < 500 && Host.Find("Stone") == null; i++)

@@ -1,20 +1,27 @@
 // Stand-in for the game server: it relays packets and has no game logic.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Net;
-using WebSocketSharp;
-using WebSocketSharp.Server;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace GameServer
 {
     /// <summary>
     /// Listens on a loopback port at the client's path, hands on each packet a client sends, and
-    /// sends a line to every connected client.
+    /// sends a line to every connected client. It stands on .NET's own websocket server: the
+    /// WebSocketSharp server drops a session whose first packet comes before it has finished
+    /// opening it, as the client's OnStart does.
     /// </summary>
     public class Relay
     {
         public const string Path = "/simpleRPG/websocket/echo.do";
 
-        private readonly WebSocketServer server;
+        private readonly HttpListener listener = new HttpListener();
+        private readonly List<WebSocket> clients = new List<WebSocket>();
 
         /// <summary>
         /// Called with each packet a client sends, on the server's thread.
@@ -23,8 +30,7 @@ namespace GameServer
 
         public Relay(int port)
         {
-            server = new WebSocketServer(IPAddress.Loopback, port);
-            server.AddWebSocketService(Path, () => new Session(this));
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             Url = "ws://127.0.0.1:" + port + Path;
         }
 
@@ -35,12 +41,20 @@ namespace GameServer
 
         public void Start()
         {
-            server.Start();
+            listener.Start();
+            Task.Run(Accept);
         }
 
+        /// <summary>
+        /// Stops listening and drops every client.
+        /// </summary>
         public void Stop()
         {
-            server.Stop();
+            listener.Close();
+            lock (clients)
+            {
+                clients.ForEach(client => client.Abort());
+            }
         }
 
         /// <summary>
@@ -48,24 +62,72 @@ namespace GameServer
         /// </summary>
         public void Send(string packet)
         {
-            server.WebSocketServices[Path].Sessions.Broadcast(packet);
+            var bytes = Encoding.UTF8.GetBytes(packet);
+            lock (clients)
+            {
+                foreach (var client in clients)
+                {
+                    client.SendAsync(bytes, WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+                }
+            }
         }
 
-        /// <summary>
-        /// One client's connection.
-        /// </summary>
-        private class Session : WebSocketBehavior
+        private async Task Accept()
         {
-            private readonly Relay relay;
-
-            public Session(Relay relay)
+            while (true)
             {
-                this.relay = relay;
+                HttpListenerContext context;
+                try
+                {
+                    context = await listener.GetContextAsync();
+                }
+                catch (Exception)
+                {
+                    return; // stopped
+                }
+                if (!context.Request.IsWebSocketRequest || context.Request.Url.AbsolutePath != Path)
+                {
+                    context.Response.StatusCode = 404;
+                    context.Response.Close();
+                    continue;
+                }
+                var client = (await context.AcceptWebSocketAsync(null)).WebSocket;
+                lock (clients)
+                {
+                    clients.Add(client);
+                }
+                _ = Task.Run(() => Receive(client));
             }
+        }
 
-            protected override void OnMessage(MessageEventArgs e)
+        private async Task Receive(WebSocket client)
+        {
+            var buffer = new byte[4096];
+            var packet = new MemoryStream();
+            try
             {
-                relay.Received?.Invoke(e.Data);
+                while (true)
+                {
+                    var result = await client.ReceiveAsync(buffer, CancellationToken.None);
+                    if (result.MessageType == WebSocketMessageType.Close)
+                    {
+                        break;
+                    }
+                    packet.Write(buffer, 0, result.Count);
+                    if (result.EndOfMessage)
+                    {
+                        Received?.Invoke(Encoding.UTF8.GetString(packet.ToArray()));
+                        packet.SetLength(0);
+                    }
+                }
+            }
+            catch (WebSocketException)
+            {
+                // the client went away
+            }
+            lock (clients)
+            {
+                clients.Remove(client);
             }
         }
     }

@@ -112,7 +112,7 @@ public static class Host
     }
 
     /// <summary>
-    /// Each shown object's path with its position, text and image.
+    /// Each shown object's path with its position, text and image, then the shapes drawn in the last frame.
     /// </summary>
     public static string Show()
     {
@@ -120,6 +120,10 @@ public static class Host
         foreach (var root in Engine.Roots)
         {
             Show(root.transform, root.name, screen);
+        }
+        foreach (var shape in Gizmos.Drawn)
+        {
+            screen.AppendLine(shape);
         }
         return screen.ToString().TrimEnd();
     }

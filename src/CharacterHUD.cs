@@ -55,8 +55,8 @@ public class CharacterHUD : MonoBehaviour
 
     public void ShowStunEffect(float time)
     {
-        // Overlapping calls each run their own coroutine, so the earliest to finish hides the
-        // effect.
+        // A new call replaces the running one, so the effect shows for its own full time.
+        StopAllCoroutines();
         StartCoroutine(ShowStunEffectCoroutine(time));
     }
 

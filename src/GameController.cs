@@ -660,7 +660,7 @@ public class GameController : MonoBehaviour
     {
         debugCirclePos = Vector2.zero;
         debugCirclePos.x = float.Parse(data.Get("posX"));
-        debugCirclePos.y = float.Parse(data.Get("potY"));
+        debugCirclePos.y = float.Parse(data.Get("posY"));
 
         isDrawDebugCircle = true;
     }

@@ -42,7 +42,7 @@ public class InputController : MonoBehaviour
         StartCoroutine(FindPlayer());
     }
 
-    private void FixedUpdate()
+    private void Update()
     {
         //제어 캐릭터가 없을경우
         if (actor == null)
@@ -65,7 +65,7 @@ public class InputController : MonoBehaviour
                 }
             }
             //Mobile
-            if (Input.touchCount > 0)
+            else if (Input.touchCount > 0)
             {
                 var touch = Input.GetTouch(0);
 

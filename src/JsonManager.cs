@@ -155,7 +155,7 @@ public class JsonManager
 
         while (true)
         {
-            if (parsingCount++ > 1_000)
+            if (parsingCount++ > 100_000)
             {
                 Debug.Log("Json Manager Loop Error");
                 break;
@@ -299,7 +299,7 @@ public class JsonManager
                 jsonBuilder.Append("\"" + item + "\":[{");
                 var data = packet.GetMap(item);
                 WriteMapData(data, jsonBuilder);
-                jsonBuilder.Append("}]");
+                jsonBuilder.Append(count < packet.Size() - 1 ? "}]," : "}]");
             }
             else
             {
@@ -482,7 +482,7 @@ public class JsonManager
                 jsonBuilder.Append("\"" + item + "\":[{");
                 var childData = data.GetMap(item);
                 WriteMapData(childData, jsonBuilder);
-                jsonBuilder.Append("}]");
+                jsonBuilder.Append(count < data.Size() - 1 ? "}]," : "}]");
                 count++;
                 continue;
             }

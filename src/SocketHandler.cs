@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using UnityEngine;
 using WebSocketSharp;
@@ -10,7 +11,7 @@ using WebSocketSharp;
 public class SocketHandler : MonoBehaviour
 {
     private WebSocket webSocket;
-    private Queue<string> buffer;
+    private ConcurrentQueue<string> buffer;
 
     public delegate void OnMessageDelegate(string packet);
     public OnMessageDelegate onMessage;
@@ -26,9 +27,10 @@ public class SocketHandler : MonoBehaviour
     private void Update()
     {
         // One packet per frame, so a burst of messages is spread over several frames.
-        if (buffer.Count > 0)
+        string packet;
+        if (buffer.TryDequeue(out packet))
         {
-            OnMessage(buffer.Dequeue());
+            OnMessage(packet);
         }
     }
 
@@ -39,7 +41,7 @@ public class SocketHandler : MonoBehaviour
             return;
         }
 
-        buffer = new Queue<string>();
+        buffer = new ConcurrentQueue<string>();
         // Keeps the loop running while unfocused so queued packets still drain.
         Application.runInBackground = true;
 

@@ -111,6 +111,7 @@ public class CommandTests
             client.Command(Packets.Command("Stun", "targetID", "1", "time", "2"));
             client.Step(40);
             Assert.True(monster.IsStun);
+            Assert.True(Hud(1).Find("Stun Effect").GetComponent<Image>().enabled);
             client.Step(30);
             Assert.False(monster.IsStun);
         }
@@ -171,7 +172,7 @@ public class CommandTests
             client.Command(Packets.Player);
             client.Command(Packets.Monster);
             client.Command(Packets.Command("SetScreenRect", "x", "0", "y", "0", "width", "10", "height", "6"));
-            client.Command(Packets.Command("Debug_CreateCircle", "posX", "1", "potY", "2"));
+            client.Command(Packets.Command("Debug_CreateCircle", "posX", "1", "posY", "2"));
             client.Command(Packets.Command("AddDebugLine", "fromID", "0", "toID", "1"));
 
             Assert.Contains("WireCube (5.00, 3.00, 0.00) (10.00, 6.00, 0.00)", Gizmos.Drawn);

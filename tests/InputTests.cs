@@ -65,6 +65,8 @@ public class InputTests
             Assert.Empty(client.Sent());
 
             Host.Run("tap 2 -3");
+            // A long frame that holds two fixed steps still sends the tap once.
+            Engine.Step(0.05f);
             client.Step(60);
             Assert.Equal(new[] { Packets.Command("OnClickGround", "userID", "0", "posX", "2", "posY", "-3") }, client.Sent());
             Assert.Equal(new Vector3(2, -3, 0), Host.Find("Player").transform.position);

@@ -6,10 +6,11 @@ using Xunit;
 public class PacketTests
 {
     [Fact]
-    public void MapKeepsValuesNestedMapsAndWrappedText()
+    public void MapKeepsLongValuesNestedMapsWithTheirCommasAndWrappedText()
     {
         var map = new PacketMap("UpdatePlayerUIs");
         map.Put("userID", "0");
+        map.Put("note", new string('n', 1000));
         map.Put("message", "&^ignore^&say \"hi\", [all] {now}&^endignore^&");
         var bag = map.PutMap("bag");
         bag.PutMap("item_0").Put("name", "Potion");
@@ -17,16 +18,22 @@ public class PacketTests
         sword.Put("name", "Sword");
         sword.Put("count", "1");
         bag.Put("size", "2");
+        map.Put("kind", "All");
 
-        var read = JsonManager.ReadMap(JsonManager.WriteMap(map));
+        var written = JsonManager.WriteMap(map);
+        Assert.Contains("}],\"size\"", written);
+        Assert.Contains("}],\"kind\"", written);
+        var read = JsonManager.ReadMap(written);
 
         Assert.Equal("UpdatePlayerUIs", read.ID());
         Assert.Equal("0", read.Get("userID"));
+        Assert.Equal(1000, read.Get("note").Length);
         Assert.Equal("say \"hi\", [all] {now}", read.Get("message"));
         Assert.Equal("Potion", read.GetMap("bag").GetMap("item_0").Get("name"));
         Assert.Equal("Sword", read.GetMap("bag").GetMap("item_1").Get("name"));
         Assert.Equal("1", read.GetMap("bag").GetMap("item_1").Get("count"));
         Assert.Equal("2", read.GetMap("bag").Get("size"));
+        Assert.Equal("All", read.Get("kind"));
     }
 
     [Fact]

@@ -133,6 +133,8 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        private const float FixedStep = 0.02f;
+        private static float fixedTime;
 
         /// <summary>
         /// The scene's top-level objects, in the order they were made.
@@ -143,20 +145,26 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs one frame: Start for new scripts, then FixedUpdate, Update, coroutines and gizmos.
+        /// Runs one frame: Start for new scripts, then FixedUpdate once for each whole fixed step
+        /// of 0.02 seconds that the frames' time has reached (none, one or several), Update,
+        /// coroutines and gizmos.
         /// </summary>
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
+            fixedTime += deltaTime;
             foreach (var behaviour in Behaviours().Where(b => b.IsRunning && !b.started))
             {
                 behaviour.started = true;
                 Call(behaviour, "Start");
             }
-            foreach (var behaviour in Behaviours().Where(b => b.started))
+            for (; fixedTime >= FixedStep; fixedTime -= FixedStep)
             {
-                Call(behaviour, "FixedUpdate");
+                foreach (var behaviour in Behaviours().Where(b => b.started))
+                {
+                    Call(behaviour, "FixedUpdate");
+                }
             }
             foreach (var behaviour in Behaviours().Where(b => b.started))
             {
@@ -186,6 +194,7 @@ namespace UnityEngine
             Resources.Clear();
             Input.Clear();
             Application.QuitRequested = false;
+            fixedTime = 0;
         }
 
         /// <summary>

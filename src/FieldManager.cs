@@ -78,9 +78,9 @@ public class FieldManager : MonoBehaviour, IUpdateUI {
     /// </summary>
     private void AddHUD(int count) {
         for (int i = 0; i < count; ++i) {
-            GameObject temp = GameObject.Instantiate(HUDPrefab);
-            temp.transform.SetParent(hudParent, false);
-            huds.Add(temp.GetComponent<CharacterHUD>());
+            GameObject hudObject = GameObject.Instantiate(HUDPrefab);
+            hudObject.transform.SetParent(hudParent, false);
+            huds.Add(hudObject.GetComponent<CharacterHUD>());
         }
     }
 
@@ -91,7 +91,7 @@ public class FieldManager : MonoBehaviour, IUpdateUI {
     public GameObject HUDPrefab;
     private List<CharacterHUD> huds;
     private Transform hudParent;
-    private bool isInitialied;
+    private bool isInitialized;
 
     public Button MeteorButton;
 }

@@ -191,7 +191,7 @@ public class GameController : MonoBehaviour
                 SetScreenRect(data);
                 break;
             case CommandID.AddDebugLine: //디버그 라인 추가
-                AddDebugLind(data);
+                AddDebugLine(data);
                 break;
             case CommandID.CreateObject: //객체 생성 명령
                 CreateObject(data);
@@ -362,7 +362,7 @@ public class GameController : MonoBehaviour
     /// <summary>
     /// 디버그 라인 추가
     /// </summary>
-    private void AddDebugLind(PacketMap data)
+    private void AddDebugLine(PacketMap data)
     {
         int fromID = int.Parse(data.Get("fromID"));
         int toID = int.Parse(data.Get("toID"));

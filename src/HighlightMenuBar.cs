@@ -40,7 +40,7 @@ public class HighlightMenuBar : MonoBehaviour
                 button.Normal();
             }
 
-            Highight();
+            Highlight();
             
             // Runs last so SelectedMenu changes only after the visuals are updated.
             parent.SelectMenu(this);
@@ -52,7 +52,7 @@ public class HighlightMenuBar : MonoBehaviour
             image.color = NormalColor;
         }
 
-        private void Highight()
+        private void Highlight()
         {
             image.sprite = HighlightSprite;
             image.color = HighlightColor;

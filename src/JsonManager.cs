@@ -29,8 +29,8 @@ public class JsonManager
         return JsonUtility.ToJson(packet, true);
     }
 
-    private static int roopCountA = 0;
-    private static int roopCountB = 0;
+    private static int loopCountA = 0;
+    private static int loopCountB = 0;
     
     /// <summary>
     /// 맵 형식 읽기
@@ -39,7 +39,7 @@ public class JsonManager
     /// <returns></returns>
     public static PacketMap ReadMap(string packet)
     {
-        roopCountA = 0;
+        loopCountA = 0;
 
         packet = packet.Substring(1, packet.Length - 2);
 
@@ -285,7 +285,7 @@ public class JsonManager
     /// <returns>JSON 원본</returns>
     public static string WriteMap(PacketMap packet)
     {
-        roopCountB = 0;
+        loopCountB = 0;
 
         var jsonBuilder = new StringBuilder();
 
@@ -325,9 +325,9 @@ public class JsonManager
 
     private static void ReadMapData(PacketMap.MapData parent)
     {
-        roopCountA++;
+        loopCountA++;
 
-        if (roopCountA > 10_000)
+        if (loopCountA > 10_000)
         {
             Debug.Log("Json Manager Loop Error A");
             return;
@@ -466,9 +466,9 @@ public class JsonManager
 
     private static bool WriteMapData(PacketMap.MapData data, StringBuilder jsonBuilder)
     {
-        roopCountB++;
+        loopCountB++;
 
-        if (roopCountB > 10_000)
+        if (loopCountB > 10_000)
         {
             Debug.Log("JsonManager Loop Error B");
             return false;

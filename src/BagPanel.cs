@@ -54,7 +54,7 @@ public class BagPanel : MonoBehaviour, IUpdateUI {
                 menu.Open(index, transform.position);
 
                 var map = new PacketMap(MessageID.OnUpdateEventBagPanel.ToString());
-                map.Put("userID", 0 + "");
+                map.Put("userID", GameController.TestUserID + "");
                 map.Put("eventType", "OnClickSlot");
                 map.Put("slotIndex", index + "");
                 GameController.Instance.SendPacket(map);
@@ -104,7 +104,7 @@ public class BagPanel : MonoBehaviour, IUpdateUI {
 
         private void OnClickUseButton() {
             var map = new PacketMap(MessageID.OnUpdateEventBagPanel.ToString());
-            map.Put("userID", 0 + "");
+            map.Put("userID", GameController.TestUserID + "");
             map.Put("eventType", "OnClickUseButton");
             map.Put("slotIndex", selectedSlotIndex + "");
             GameController.Instance.SendPacket(map);
@@ -116,7 +116,7 @@ public class BagPanel : MonoBehaviour, IUpdateUI {
 
         private void OnClickSellButton() {
             var map = new PacketMap(MessageID.OnUpdateEventBagPanel.ToString());
-            map.Put("userID", 0 + "");
+            map.Put("userID", GameController.TestUserID + "");
             map.Put("eventType", "OnClickSellButton");
             map.Put("slotIndex", selectedSlotIndex + "");
             GameController.Instance.SendPacket(map);
@@ -146,7 +146,7 @@ public class BagPanel : MonoBehaviour, IUpdateUI {
         slotMenu.Close();
 
         var map = new PacketMap(MessageID.OnUpdateEventBagPanel.ToString());
-        map.Put("userID", 0 + "");
+        map.Put("userID", GameController.TestUserID + "");
         map.Put("eventType", "OnOpen");
         GameController.Instance.SendPacket(map);
 
@@ -155,7 +155,7 @@ public class BagPanel : MonoBehaviour, IUpdateUI {
     }
     public void Close() {
         var map = new PacketMap(MessageID.OnUpdateEventBagPanel.ToString());
-        map.Put("userID", 0 + "");
+        map.Put("userID", GameController.TestUserID + "");
         map.Put("eventType", "OnClose");
         GameController.Instance.SendPacket(map);
 

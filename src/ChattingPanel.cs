@@ -20,7 +20,7 @@ public class ChattingPanel : MonoBehaviour, IUpdateUI {
     public void Send() {
         var map = new PacketMap(MessageID.OnUpdateEventChattingPanel.ToString());
         map.Put("eventType", "OnClickSendButton");
-        map.Put("userID", (0).ToString());
+        map.Put("userID", GameController.TestUserID.ToString());
         // The selected tab's Name becomes the chat kind.
         map.Put("kind", MenuBar.SelectedMenu.Name);
         // The typed text is wrapped in these marker strings before it is sent.

@@ -12,7 +12,7 @@ public class FieldManager : MonoBehaviour, IUpdateUI {
 
         // Tells the server the Field scene has started.
         var map = new PacketMap(MessageID.OnStartScene.ToString());
-        map.Put("userID", (0).ToString());
+        map.Put("userID", GameController.TestUserID.ToString());
         map.Put("sceneName", "Field");
         GameController.Instance.SendPacket(map);
 
@@ -26,7 +26,7 @@ public class FieldManager : MonoBehaviour, IUpdateUI {
 
         MeteorButton.onClick.AddListener(()=>{
             var packet = new PacketMap(MessageID.OnClickMeteorButton.ToString());
-            packet.Put("userID", (0).ToString());
+            packet.Put("userID", GameController.TestUserID.ToString());
             GameController.Instance.SendPacket(packet);
         });
     }

@@ -54,12 +54,12 @@ public class PlayerData {
     public PlayerData() {
         // 8 quickslots and 10 bag cells are prefilled with empty items, so entries are never null.
         // Bag slots beyond 10 show as empty.
-        Quickslots = new ItemData[8];
+        Quickslots = new ItemData[GameController.QuickslotLimit];
         for (int i = 0; i < Quickslots.Length; ++i) {
             Quickslots[i] = new ItemData();
         }
 
-        Bag = new ItemData[10];
+        Bag = new ItemData[GameController.BagLimit];
         for (int i = 0; i < Bag.Length; ++i) {
             Bag[i] = new ItemData();
         }

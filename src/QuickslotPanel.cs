@@ -65,7 +65,7 @@ public class QuickslotPanel : MonoBehaviour, IUpdateUI
 		public void Click()
 		{
 			PacketMap packetMap = new PacketMap(MessageID.OnUpdateEventQuickslotPanel.ToString());
-			packetMap.Put("userID", string.Empty + 0);
+			packetMap.Put("userID", string.Empty + GameController.TestUserID);
 			packetMap.Put("eventType", "OnClickSlot");
 			packetMap.Put("slotIndex", string.Empty + index);
 			GameController.Instance.SendPacket(packetMap);
@@ -83,7 +83,7 @@ public class QuickslotPanel : MonoBehaviour, IUpdateUI
 		// they are null.
 		Initialize();
 		PacketMap packetMap = new PacketMap(MessageID.OnUpdateEventQuickslotPanel.ToString());
-		packetMap.Put("userID", string.Empty + 0);
+		packetMap.Put("userID", string.Empty + GameController.TestUserID);
 		packetMap.Put("eventType", "OnOpen");
 		GameController.Instance.SendPacket(packetMap);
 		base.gameObject.SetActive(value: true);

@@ -39,7 +39,7 @@ public class ShopPanel : MonoBehaviour, IUpdateUI {
 
         public void OnClick() {
             var map = new PacketMap(MessageID.OnUpdateEventShopPanel.ToString());
-            map.Put("userID", 0 + "");
+            map.Put("userID", GameController.TestUserID + "");
             map.Put("eventType", "OnClickSlot");
             // The slot index sent to the server is the position in ItemList.
             map.Put("slotIndex", index + "");
@@ -62,7 +62,7 @@ public class ShopPanel : MonoBehaviour, IUpdateUI {
         Initialize();
 
         var map = new PacketMap(MessageID.OnUpdateEventShopPanel.ToString());
-        map.Put("userID", 0 + "");
+        map.Put("userID", GameController.TestUserID + "");
         map.Put("eventType", "OnOpen");
         GameController.Instance.SendPacket(map);
 

@@ -38,7 +38,7 @@ public class SkillPanel : MonoBehaviour, IUpdateUI {
             if (image.enabled) {
 
                 var map = new PacketMap(MessageID.OnUpdateEventSkillPanel.ToString());
-                map.Put("userID", 0 + "");
+                map.Put("userID", GameController.TestUserID + "");
                 map.Put("eventType", "OnClickSlot");
                 map.Put("slotIndex", index + "");
                 GameController.Instance.SendPacket(map);
@@ -61,7 +61,7 @@ public class SkillPanel : MonoBehaviour, IUpdateUI {
         gameObject.SetActive(true);
 
         var map = new PacketMap(MessageID.OnUpdateEventSkillPanel.ToString());
-        map.Put("userID", 0 + "");
+        map.Put("userID", GameController.TestUserID + "");
         map.Put("eventType", "OnOpen");
         GameController.Instance.SendPacket(map);
 
@@ -70,7 +70,7 @@ public class SkillPanel : MonoBehaviour, IUpdateUI {
 
     public void Close() {
         var map = new PacketMap(MessageID.OnUpdateEventSkillPanel.ToString());
-        map.Put("userID", 0 + "");
+        map.Put("userID", GameController.TestUserID + "");
         map.Put("eventType", "OnClose");
         GameController.Instance.SendPacket(map);
 

@@ -770,7 +770,7 @@ public class GameController : MonoBehaviour
         {
             if (items[i].ToString().Equals(value))
             {
-                return (items[i]);
+                return items[i];
             }
         }
 

@@ -134,7 +134,7 @@ public class JsonManager
 
                         if (!isIDParsing)
                         {
-                            builder.Append(System.Convert.ToChar(intNextChar));
+                            builder.Append(nextChar);
                         }
                     }
                     break;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class QuickslotPanel : MonoBehaviour, IUpdateUI
 {
-	private QuickslotPanel.Slot[] slots;
+	private Slot[] slots;
 
 	private bool isInitialized;
 
@@ -42,7 +42,7 @@ public class QuickslotPanel : MonoBehaviour, IUpdateUI
 			image.sprite = itemData.Sprite;
 			if (itemData.Count > 0)
 			{
-				count.text = string.Empty + itemData.Count;
+				count.text = itemData.Count + "";
 			}
 			else
 			{
@@ -53,21 +53,21 @@ public class QuickslotPanel : MonoBehaviour, IUpdateUI
 		public void Enable()
 		{
 			image.enabled = true;
-			count.gameObject.SetActive(value: true);
+			count.gameObject.SetActive(true);
 		}
 
 		public void Disable()
 		{
 			image.enabled = false;
-			count.gameObject.SetActive(value: false);
+			count.gameObject.SetActive(false);
 		}
 
 		public void Click()
 		{
 			PacketMap packetMap = new PacketMap(MessageID.OnUpdateEventQuickslotPanel.ToString());
-			packetMap.Put("userID", string.Empty + GameController.TestUserID);
+			packetMap.Put("userID", GameController.TestUserID + "");
 			packetMap.Put("eventType", "OnClickSlot");
-			packetMap.Put("slotIndex", string.Empty + index);
+			packetMap.Put("slotIndex", index + "");
 			GameController.Instance.SendPacket(packetMap);
 		}
 	}
@@ -83,15 +83,15 @@ public class QuickslotPanel : MonoBehaviour, IUpdateUI
 		// they are null.
 		Initialize();
 		PacketMap packetMap = new PacketMap(MessageID.OnUpdateEventQuickslotPanel.ToString());
-		packetMap.Put("userID", string.Empty + GameController.TestUserID);
+		packetMap.Put("userID", GameController.TestUserID + "");
 		packetMap.Put("eventType", "OnOpen");
 		GameController.Instance.SendPacket(packetMap);
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 	}
 
 	public void Close()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 
 	private void Initialize()
@@ -101,10 +101,10 @@ public class QuickslotPanel : MonoBehaviour, IUpdateUI
 		if (!isInitialized)
 		{
 			GameController.Instance.RegisterPanel(this);
-			slots = new Slot[base.transform.childCount];
-			for (int i = 0; i < base.transform.childCount; i++)
+			slots = new Slot[transform.childCount];
+			for (int i = 0; i < transform.childCount; i++)
 			{
-				slots[i] = new Slot(i, base.transform.GetChild(i));
+				slots[i] = new Slot(i, transform.GetChild(i));
 			}
 			isInitialized = true;
 		}
